@@ -35,7 +35,7 @@ public sealed class DataBuilder : TypeModel
         // and num keeps its constructor value, which round-trips only if that value is zero.
         if (__num != 0)
         {
-            ProtoWriter.WriteFieldHeader (1, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader (1, WireType.Variant, writer);
             ProtoWriter.WriteInt32 (__num, writer);
         }
         string __display = source.display;
@@ -225,7 +225,7 @@ public sealed class DataBuilder : TypeModel
         int __num = source.num;
         if (__num != 0)
         {
-            ProtoWriter.WriteFieldHeader (1, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader (1, WireType.Variant, writer);
             ProtoWriter.WriteInt32 (__num, writer);
         }
         string __mode = source.mode;
@@ -484,7 +484,7 @@ public sealed class DataBuilder : TypeModel
         int __num = source.num;
         if (__num != 0)
         {
-            ProtoWriter.WriteFieldHeader (1, WireType.Varint, writer);
+            ProtoWriter.WriteFieldHeader (1, WireType.Variant, writer);
             ProtoWriter.WriteInt32 (__num, writer);
         }
         Data.QuizQuestion[] __questions = source.questions;

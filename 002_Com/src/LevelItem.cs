@@ -1,6 +1,5 @@
 using UnityEngine;
 using Data;
-using WordSearch.Bible.Answer;
 
 public class LevelItem : BMRecycler
 {

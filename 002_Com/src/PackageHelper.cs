@@ -95,4 +95,9 @@ public static class PackageHelper
 		return new Color(125f / 255f, 38f / 255f, 1f / 255f);
 		
 	}
+
+	public static tk2dFontData GetFontData(string fontName)
+	{
+		return Resources.Load<tk2dFontData>(fontName);
+	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
-using jp.ne.elsabex.DWTracker;
 using PriveLio;
-using PriveLio.Context;
+using Context = PriveLio.Context;
 using PriveLio.Flux;
 using SeltaVex;
 using Data;

@@ -263,7 +263,9 @@ public enum QUIZ_CLOSE_TYPE
 	GO_MAIN,
 	NEXT_LEVEL,
 	NEXT_QUIZ,
-	TRY_AGAIN
+	TRY_AGAIN,
+	CLOSE,
+	BACK,
 }
 
 public enum PUZZLE_MODE

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Holoville.HOTween;
 
-/// <summary>
-/// Value passed back through ClosePopup to say what the player chose.
-/// </summary>
-public enum QUIZ_CLOSE_TYPE { GO_BACK, TRY_AGAIN, NEXT_QUIZ, NEXT_LEVEL, };
 
 public class QuizResultPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 	public GameObject clear;

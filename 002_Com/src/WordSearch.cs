@@ -4,10 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using BaseFrame;
-using Game.Data;
-using com.hg;
-using hg.utility;
 
 public class WordSearch : MonoBehaviour
 {

@@ -9,7 +9,7 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 	public float iconOffset = 35f;
 	public float iconMargin = 25f;
 	// page icon position top or bot
-	public PAGE_ICON_POSITION pageIconPosition = PAGE_ICON_POSITION.NONE;
+	public PAGE_ICON_POSITION pageIconPosition = PAGE_ICON_POSITION.DISABLE;
 	public tk2dSprite activePageIcon;
 	public tk2dSprite deactivePageIcon;
 
@@ -35,7 +35,7 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 		itemOffSet = 1f / (itemCount - 1);
 		threshold = itemOffSet / 3f;
 
-		if (pageIconPosition != PAGE_ICON_POSITION.NONE) {
+		if (pageIconPosition != PAGE_ICON_POSITION.DISABLE) {
 			CreatePageIcons ();
 		}
 	}
@@ -74,7 +74,7 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 			float targetValue = pageIndex * itemOffSet;
 
 			HOTween.To(scrollArea, 0.2f, "Value", targetValue);
-			if (pageIconPosition != PAGE_ICON_POSITION.NONE) {
+			if (pageIconPosition != PAGE_ICON_POSITION.DISABLE) {
 				UpdateIcons (pageIndex);
 			}
 			prevPageIndex = pageIndex;

@@ -7,7 +7,6 @@ using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins.Core;
 using PriveLio;
 using LitJson;
-using ParseHelper;
 
 ///////////////////////////////////////////////////////
 // 확장 함수

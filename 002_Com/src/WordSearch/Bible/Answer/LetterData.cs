@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
+using System.Drawing;
 
-namespace WordSearch.Bible.Answer
-{
     public class LetterData
     {
         public int X { get; set; }
@@ -66,4 +65,3 @@ namespace WordSearch.Bible.Answer
             }
         }
     }
-}
