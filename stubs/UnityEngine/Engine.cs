@@ -620,7 +620,7 @@ namespace UnityEngine
 			Object asset = Load(path);
 			GameObject go = asset as GameObject;
 			if (go != null && typeof(Component).IsAssignableFrom(typeof(T)))
-				return (T)go.GetComponent(typeof(T));
+				return (T)(Object)go.GetComponent(typeof(T));
 			return asset as T;
 		}
 
