@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -125,11 +124,11 @@ public static class Scene
 	/// <summary>
 	/// Calls the named method, private ones too, on every active T.
 	/// </summary>
-	public static void SendMessage<T>(string method) where T : Object
+	public static void SendMessage<T>(string method) where T : Component
 	{
 		foreach (T target in Object.FindObjectsOfType<T>())
 		{
-			Call(target, method);
+			target.SendMessage(method);
 		}
 	}
 
@@ -194,15 +193,6 @@ public static class Scene
 		popups.RemoveAll(p => p.window == null);
 	}
 
-	private static void Call(object target, string method)
-	{
-		MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-		if (info != null)
-		{
-			info.Invoke(target, null);
-		}
-	}
-
 	private static SceneDriver GetDriver()
 	{
 		if (driver == null)
@@ -228,11 +218,11 @@ public static class Scene
 			GameObject popup = CurrentPopup();
 			if (popup != null)
 			{
-				Call(popup.GetComponent<IPopupWnd>(), "OnEscape");
+				popup.SendMessage("OnEscape");
 			}
 			else if (current != null)
 			{
-				Call(current.GetComponent<IGameScene>(), "OnEscape");
+				current.SendMessage("OnEscape");
 			}
 		}
 	}
