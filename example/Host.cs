@@ -211,6 +211,7 @@ public class Host
 		Dictionary<int, Letter> letters = Letters();
 		if (letters.Count > 0)
 		{
+			HashSet<int> found = FoundCells();
 			output.WriteLine("board:");
 			output.WriteLine("     " + string.Join(" ", Enumerable.Range(0, WordSearchManager.GRID_WIDTH)));
 			for (int row = 0; row < WordSearchManager.GRID_HEIGHT; row++)
@@ -220,7 +221,7 @@ public class Host
 				{
 					Letter letter = letters[row * WordSearchManager.GRID_WIDTH + column];
 					string text = letter.letterText.text;
-					line.Append(letter.Data.IsChecked ? text.ToLower() : text).Append(' ');
+					line.Append(found.Contains(letter.Data.Index) ? text.ToLower() : text).Append(' ');
 				}
 				output.WriteLine(line.ToString().TrimEnd());
 			}
@@ -235,6 +236,25 @@ public class Host
 
 		GameObject top = Scene.CurrentPopup() ?? page;
 		output.WriteLine("buttons: " + string.Join(", ", Buttons(top).Select(button => button.name)));
+	}
+
+	/// <summary>
+	/// The cells under the bars drawn over the found words, from the first letter to the last.
+	/// </summary>
+	private static HashSet<int> FoundCells()
+	{
+		HashSet<int> cells = new HashSet<int>();
+		int width = WordSearchManager.GRID_WIDTH;
+		foreach (int keyword in WordSearchManager.searchedKeywordIndexs)
+		{
+			byte[] answer = WordSearchManager.answer[keyword];
+			int column = answer[0] % width, row = answer[0] / width;
+			int lastColumn = answer[1] % width, lastRow = answer[1] / width;
+			int length = Math.Max(Math.Abs(lastColumn - column), Math.Abs(lastRow - row));
+			for (int i = 0; i <= length; i++)
+				cells.Add((row + i * Math.Sign(lastRow - row)) * width + column + i * Math.Sign(lastColumn - column));
+		}
+		return cells;
 	}
 
 	/// <summary>

@@ -40,8 +40,13 @@ public sealed class HostRun : IDisposable
 			foreach (string command in commands)
 				process.StandardInput.WriteLine(command);
 			process.StandardInput.Close();
-			string output = process.StandardOutput.ReadToEnd();
-			process.WaitForExit();
+			System.Threading.Tasks.Task<string> reading = process.StandardOutput.ReadToEndAsync();
+			if (!process.WaitForExit(120000))
+			{
+				process.Kill();
+				Assert.Fail("the game did not quit within two minutes");
+			}
+			string output = reading.Result;
 			Assert.DoesNotContain("[error]", output);
 			return output;
 		}
