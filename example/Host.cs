@@ -228,6 +228,10 @@ public class Host
 			Letter hinted = letters.Values.FirstOrDefault(letter => letter.GetComponentsInChildren<tk2dSlicedSprite>().Any(sprite => sprite.name == "HintPick"));
 			if (hinted != null)
 				output.WriteLine(string.Format("hint: the letter at column {0}, row {1}", hinted.Data.Index % WordSearchManager.GRID_WIDTH, hinted.Data.Index / WordSearchManager.GRID_WIDTH));
+			string[] bouncing = letters.Values.Where(letter => letter.letterText.transform.localPosition != Vector3.zero)
+				.OrderBy(letter => letter.Data.Index).Select(letter => letter.Data.Index % WordSearchManager.GRID_WIDTH + " " + letter.Data.Index / WordSearchManager.GRID_WIDTH).ToArray();
+			if (bouncing.Length > 0)
+				output.WriteLine("bouncing: the letters at " + string.Join(", ", bouncing));
 			output.WriteLine("keywords (found in lower case on the board):");
 			Keyword[] keywords = Keywords();
 			for (int i = 0; i < keywords.Length; i++)

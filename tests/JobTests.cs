@@ -202,14 +202,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void HintWithNoneHeldSpendsAndMarksNothing()
+	public void HintWithNoneHeldSpendsAndMarksNothingAndAMinuteIdleBouncesTheFirstLetters()
 	{
 		using (HostRun run = new HostRun())
 		{
 			run.SetPrefs(Returning(Saved(0, 0), ("Wallet.hint", 0), ("ChangeHintCountTime", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds())));
-			string shown = HostRun.LastShow(run.Play("tap Hint", "show"));
-			Assert.Contains("HintCount: 0", shown);
-			Assert.DoesNotContain("hint: the letter", shown);
+			string[] shows = Shows(run.Play("tap Hint", "show", "wait 51", "show"));
+			Assert.Contains("HintCount: 0", shows[0]);
+			Assert.DoesNotContain("hint: the letter", shows[0]);
+			Assert.DoesNotContain("bouncing", shows[0]);
+			Assert.Contains("bouncing: the letters at ", shows[1]);
 		}
 	}
 

@@ -258,7 +258,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if ((field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField), false) || t.Namespace == "UnityEngine")
+						if ((field.IsPublic && !field.IsDefined(typeof(NonSerializedAttribute), false)) || field.IsDefined(typeof(SerializeField), false) || t.Namespace == "UnityEngine")
 							field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), copies));
 					}
 				}
