@@ -270,13 +270,13 @@ public class JobTests
 	}
 
 	[Fact]
-	public void QuizAfterAClearShowsItsTutorialAndTwoRightAnswersGiveThreeStars()
+	public void QuizAfterAClearShowsItsTutorialOnceAndTwoRightAnswersGiveThreeStars()
 	{
 		string[] drags = Drags(0, 0);
 		using (HostRun run = new HostRun())
 		{
 			run.SetPrefs(Returning(Saved(0, 0), ("data.options", "{\"isFirstPlay\":false}")));
-			string[] shows = Shows(run.Play(drags.Concat(new[] { "show", "tap Tutorial", "tap Example1", "tap Submit", "show", "tap Example3", "tap Submit", "show" }).ToArray()));
+			string[] shows = Shows(run.Play(drags.Concat(new[] { "show", "tap Tutorial", "tap Example1", "tap Submit", "show", "tap Example3", "tap Submit", "show", "tap PlayAgain" }).ToArray()));
 			Assert.Contains("[Tutorial]", shows[0]);
 			Assert.Contains("Question: Who was the first man?", shows[1]);
 			Assert.Contains("popups: QuizPopup, QuizPopup2\n", shows[1]);
@@ -284,6 +284,10 @@ public class JobTests
 			Assert.Contains("[Star3]", shows[2]);
 			Assert.Equal(3, (int)Record(run, "data.easy.level0")["starCount"]);
 			Assert.True((bool)Record(run, "data.easy.quiz0")["IsClear"]);
+
+			string shown = HostRun.LastShow(run.Play(Drags(0, 0, 1).Append("show").ToArray()));
+			Assert.Contains("popups: QuizPopup\n", shown);
+			Assert.DoesNotContain("[Tutorial]", shown);
 		}
 	}
 

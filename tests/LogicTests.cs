@@ -102,7 +102,7 @@ public class LogicTests : IDisposable
 	}
 
 	[Fact]
-	public void QuizResultPopupShowsTheResultAndItsStarsAndEachButtonClosesIt()
+	public void QuizResultPopupShowsTheResultAndItsStarsAndEachButtonClosesItAndTheQuizzesTakeAnswersInAnyCase()
 	{
 		string today = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss");
 		PlayerPrefs.SetString("dailyRewardStartDate", today);
@@ -126,13 +126,34 @@ public class LogicTests : IDisposable
 				host.Execute("tap " + button);
 				Assert.Null(Scene.CurrentPopup());
 			}
+
+			Quiz quiz = data.packages[0].quizs[0];
+			string[] answers = quiz.questions.Select(question => question.answer).ToArray();
+			foreach (QuizQuestion question in quiz.questions)
+				question.answer = question.answer.ToLower();
+			data.options.record.isFirstQuiz = false;
+			quiz.CurrentQuestion = 0;
+			try
+			{
+				Scene.ShowPopup("QuizPopup", 30f, null);
+				screen.GetStringBuilder().Clear();
+				foreach (string command in new[] { "tap Example1", "tap Submit", "tap Example3", "tap Submit", "show" })
+					host.Execute(command);
+				shows.Add(screen.ToString());
+			}
+			finally
+			{
+				for (int i = 0; i < answers.Length; i++)
+					quiz.questions[i].answer = answers[i];
+			}
 		});
 		Assert.DoesNotContain("[error]", log);
-		string[] marks = shows.Select(shown => string.Join(" ", shown.Split('\n').Where(line => line.StartsWith("  [")).Select(line => line.Trim()))).ToArray();
+		string[] marks = shows.Take(4).Select(shown => string.Join(" ", shown.Split('\n').Where(line => line.StartsWith("  [")).Select(line => line.Trim()))).ToArray();
 		Assert.Equal(new[] { "[Failed] [Star1]", "[Clear] [Star1] [Star2]", "[Failed] [Star1] [Star2]", "[Clear] [Star1] [Star2] [Star3]" }, marks);
 		Assert.Contains("popups: QuizResultPopup\n", shows[0]);
 		Assert.Contains("buttons: TryAgain, NextQuiz, Close", shows[1]);
 		Assert.Contains("buttons: TryAgain, NextCategory, Back, Close", shows[2]);
+		Assert.Contains("Title: Perfect!", shows[4]);
 		Assert.Equal(new object[] { QUIZ_CLOSE_TYPE.GO_BACK, QUIZ_CLOSE_TYPE.NEXT_QUIZ, QUIZ_CLOSE_TYPE.TRY_AGAIN, QUIZ_CLOSE_TYPE.NEXT_LEVEL }, closed);
 	}
 
@@ -300,7 +321,7 @@ public class LogicTests : IDisposable
 		scroll.AddComponent<BoxCollider>().size = new Vector3(600f, 800f, 1f);
 		tk2dUIScrollableAreaPager pager = scroll.AddComponent<tk2dUIScrollableAreaPager>();
 		tk2dUIScrollableArea area = scroll.GetComponent<tk2dUIScrollableArea>();
-		area.ContentLength = 3000f;
+		area.ContentLength = 4000f;
 		area.VisibleAreaLength = 1000f;
 		pager.pageIconPosition = PAGE_ICON_POSITION.BOTTOM;
 		pager.activePageIcon = Child<tk2dSprite>(scroll, "On");
@@ -312,18 +333,18 @@ public class LogicTests : IDisposable
 		Transform icons = scroll.transform.Find("PageIcons");
 		Assert.Equal(-425f, icons.localPosition.y);
 		Func<string> marked = () => string.Concat(Enumerable.Range(0, icons.childCount).Select(i => icons.GetChild(i).GetComponent<tk2dSprite>().spriteName == "page_on" ? "*" : "-"));
-		Assert.Equal("*--", marked());
+		Assert.Equal("*---", marked());
 		List<string> pages = new List<string>();
-		foreach (float released in new[] { 0.3f, 0.55f, 0.2f })
+		foreach (float released in new[] { 0.3f, 0.4f, 0.9f, 0.3f })
 		{
 			area.Value = released;
 			Input.SetMouse(Vector3.zero, true);
 			Engine.Step(Frame);
 			Input.SetMouse(Vector3.zero, false);
 			Run(0.3f);
-			pages.Add(area.Value + " " + marked());
+			pages.Add(area.Value.ToString("0.00") + " " + marked());
 		}
-		Assert.Equal(new[] { "0.5 -*-", "0.5 -*-", "0 *--" }, pages);
+		Assert.Equal(new[] { "0.33 -*--", "0.33 -*--", "0.67 --*-", "0.33 -*--" }, pages);
 	}
 
 	[Fact]

@@ -49,7 +49,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void AClearStoresTheTimeAndAStarThatTheLevelListShows()
+	public void AClearStoresTheTimeAndAStarThatTheLevelListShowsAndASlowerClearKeepsTheBestTime()
 	{
 		string[] drags = Drags(0, 0);
 		using (HostRun run = new HostRun())
@@ -62,6 +62,12 @@ public class RuleTests
 			Assert.Contains("[Star1]", shown);
 			Assert.DoesNotContain("[Star2]", shown);
 			Assert.Equal(1, (int)Record(run, "data.easy.level0")["starCount"]);
+
+			run.SetPrefs(Returning(Saved(0, 0, 0, 120), ("data.easy.level0", "{\"IsClear\":true,\"starCount\":1,\"BestTime\":50}")));
+			string[] shows = Shows(run.Play(drags.Concat(new[] { "tap Close", "show", "tap Lobby", "show" }).ToArray()));
+			Assert.Contains("Time: Time : 02:", shows[0]);
+			Assert.Contains("LevelName: CREATION\n  BestTime: Best Time 00:50", shows[1]);
+			Assert.Equal(50, (float)Record(run, "data.easy.level0")["BestTime"]);
 		}
 	}
 
@@ -104,7 +110,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void TheFirstQuizNeverLowersTheStarsAndTheBonusQuizSetsThem()
+	public void NeitherQuizLowersTheStoredStars()
 	{
 		string[] drags = Drags(0, 0);
 		(string, object) threeStars = ("data.easy.level0", "{\"IsClear\":true,\"starCount\":3,\"BestTime\":50}");
@@ -122,7 +128,7 @@ public class RuleTests
 			Assert.Contains("Title: Great!", shown);
 			Assert.Contains("[Star2]", shown);
 			Assert.DoesNotContain("[Star3]", shown);
-			Assert.Equal(2, (int)Record(run, "data.easy.level0")["starCount"]);
+			Assert.Equal(3, (int)Record(run, "data.easy.level0")["starCount"]);
 		}
 	}
 

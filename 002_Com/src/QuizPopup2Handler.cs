@@ -146,8 +146,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param["playTime"] = time;
 
-		// Unlike the first quiz, this match is case-sensitive.
-		if (exTexts[selectExampleIndex].text == quiz.answer) {
+		if (exTexts[selectExampleIndex].text.ToUpper() == quiz.answer.ToUpper()) {
 			clearCount++;
 			valueCount = "C";
 			clearText.text = "CORRECT";
@@ -168,9 +167,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		}
 
 		GARLATORHelper.logEvent("QUIZ", DataContainer<Data.Root>.Data.currentPackage.mode, string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentLevel.num + 1, valueCount));
-		// Overwrites the saved star count whenever it differs, so a wrong answer here can lower it
-		// from 3 to 2.
-		if (DataContainer<Data.Root>.Data.currentLevel.record.starCount != (clearCount + 1)) {
+		if (DataContainer<Data.Root>.Data.currentLevel.record.starCount < (clearCount + 1)) {
 			DataContainer<Data.Root>.Data.currentLevel.record.starCount = (clearCount+1);
 			DataContainer<Data.Root>.Data.currentLevel.SaveContext();
 		}

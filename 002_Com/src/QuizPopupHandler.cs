@@ -59,10 +59,11 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 	}
 
 	public void OnEnterPopup(object param) {
-		// The tutorial shows only once; the flag is cleared here but not saved in this method.
+		// The tutorial shows only once.
 		if(DataContainer<Data.Root>.Data.options.record.isFirstQuiz) {
 			tutorial.SetActive(true);
 			DataContainer<Data.Root>.Data.options.record.isFirstQuiz = false;
+			DataContainer<Data.Root>.Data.options.SaveContext();
 		} else {
 			tutorial.SetActive(false);
 		}

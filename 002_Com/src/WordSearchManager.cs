@@ -362,8 +362,10 @@ public class WordSearchManager : MonoBehaviour
 
 	private static void SaveWordSearchClear() {
 		DataContainer<Root>.Data.currentLevel.record.IsClear = true;
-		// BestTime is overwritten with the latest time even when it is slower than the stored one.
-		DataContainer<Root>.Data.currentLevel.record.BestTime = timer;
+		// A stored 0 means no time yet; otherwise only a faster clear replaces it.
+		if (DataContainer<Root>.Data.currentLevel.record.BestTime == 0 || timer < DataContainer<Root>.Data.currentLevel.record.BestTime) {
+			DataContainer<Root>.Data.currentLevel.record.BestTime = timer;
+		}
 		// A first clear grants one star; a higher star count is left as it is.
 		if (DataContainer<Root>.Data.currentLevel.record.starCount == 0) {
 			DataContainer<Root>.Data.currentLevel.record.starCount = 1;

@@ -50,10 +50,9 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 
 			float curItemValue = itemOffSet * prevPageIndex;
 			float diffValue = scrollArea.Value - curItemValue;
-			// The remainder keeps the sign of diffValue, so a positive distance means a forward
-			// drag. Example: page 0 released at 0.3 gives distance 0.3, more than 0.167, so page
-			// 1.
-			float distance = diffValue % itemOffSet;
+			// A positive distance means a forward drag. Example: page 0 released at 0.3 gives
+			// distance 0.3, more than 0.167, so page 1.
+			float distance = diffValue;
 			int pageIndex = prevPageIndex;
 			if (Mathf.Abs(distance) > threshold)
 			{
