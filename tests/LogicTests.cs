@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -69,6 +70,33 @@ public class LogicTests : IDisposable
 		return log.ToString();
 	}
 
+	/// <summary>
+	/// Starts the host for a player who took today's reward.
+	/// </summary>
+	private static Host Start(TextWriter screen)
+	{
+		foreach ((string key, object value) in JobTests.Today())
+		{
+			if (value is int)
+				PlayerPrefs.SetInt(key, (int)value);
+			else
+				PlayerPrefs.SetString(key, (string)value);
+		}
+		return new Host(screen);
+	}
+
+	/// <summary>
+	/// Holds the mouse button down, or up, over each screen point for a frame.
+	/// </summary>
+	private static void Mouse(bool down, params Vector3[] points)
+	{
+		foreach (Vector3 point in points)
+		{
+			Input.SetMouse(point, down);
+			Engine.Step(Frame);
+		}
+	}
+
 	private static GameObject Node(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
@@ -79,6 +107,16 @@ public class LogicTests : IDisposable
 	private static T Child<T>(GameObject parent, string name) where T : Component
 	{
 		return Node(parent, name).AddComponent<T>();
+	}
+
+	/// <summary>
+	/// Taps the named button on the top popup at once, as the host does but with no time after it.
+	/// </summary>
+	private static void Tap(string name)
+	{
+		tk2dUIItem button = Scene.CurrentPopup().GetComponentsInChildren<tk2dUIItem>().Single(item => item.name == name);
+		if (button.GetComponent<Collider>().enabled)
+			button.SimulateClick();
 	}
 
 	private static byte[] Write(object value)
@@ -104,18 +142,15 @@ public class LogicTests : IDisposable
 	[Fact]
 	public void QuizResultPopupShowsTheResultAndItsStarsAndEachButtonClosesItAndTheQuizzesTakeAnswersInAnyCase()
 	{
-		string today = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss");
-		PlayerPrefs.SetString("dailyRewardStartDate", today);
-		PlayerPrefs.SetString("dailyRewardDate", today);
 		StringWriter screen = new StringWriter();
 		List<object> closed = new List<object>();
 		List<string> shows = new List<string>();
 		string log = Capture(() =>
 		{
-			Host host = new Host(screen);
+			Host host = Start(screen);
 			Root data = DataContainer<Root>.Data;
-			data.currentPackage = data.packages[0];
-			data.currentLevel = data.packages[0].levels[0];
+			data.currentPackage = data.packages.Last();
+			data.currentLevel = data.currentPackage.levels.Last();
 			foreach ((string result, int count, string button) in new[] { ("failed", 0, "Back"), ("clear", 1, "NextQuiz"), ("failed", 1, "TryAgain"), ("clear", 2, "NextCategory") })
 			{
 				Scene.ShowPopup("QuizResultPopup", new Dictionary<string, string> { { "result", result }, { "clearCount", count.ToString() } }, close => closed.Add(close));
@@ -133,12 +168,20 @@ public class LogicTests : IDisposable
 				question.answer = question.answer.ToLower();
 			data.options.record.isFirstQuiz = false;
 			quiz.CurrentQuestion = 0;
+			data.currentPackage = data.packages[0];
+			data.currentLevel = data.packages[0].levels[0];
 			try
 			{
 				Scene.ShowPopup("QuizPopup", 30f, null);
 				screen.GetStringBuilder().Clear();
-				foreach (string command in new[] { "tap Example1", "tap Submit", "tap Example3", "tap Submit", "show" })
-					host.Execute(command);
+				// A second choice and submit while the result shows count for nothing.
+				foreach (string[] taps in new[] { new[] { "Example1", "Submit", "Example2", "Submit" }, new[] { "Example3", "Submit", "Example1", "Submit" } })
+				{
+					foreach (string name in taps)
+						Tap(name);
+					host.Execute("wait 5");
+				}
+				host.Execute("show");
 				shows.Add(screen.ToString());
 			}
 			finally
@@ -148,6 +191,7 @@ public class LogicTests : IDisposable
 			}
 		});
 		Assert.DoesNotContain("[error]", log);
+		Assert.Equal(2, log.Split("[garlator] QUIZ").Length - 1);
 		string[] marks = shows.Take(4).Select(shown => string.Join(" ", shown.Split('\n').Where(line => line.StartsWith("  [")).Select(line => line.Trim()))).ToArray();
 		Assert.Equal(new[] { "[Failed] [Star1]", "[Clear] [Star1] [Star2]", "[Failed] [Star1] [Star2]", "[Clear] [Star1] [Star2] [Star3]" }, marks);
 		Assert.Contains("popups: QuizResultPopup\n", shows[0]);
@@ -155,6 +199,60 @@ public class LogicTests : IDisposable
 		Assert.Contains("buttons: TryAgain, NextCategory, Back, Close", shows[2]);
 		Assert.Contains("Title: Perfect!", shows[4]);
 		Assert.Equal(new object[] { QUIZ_CLOSE_TYPE.GO_BACK, QUIZ_CLOSE_TYPE.NEXT_QUIZ, QUIZ_CLOSE_TYPE.TRY_AGAIN, QUIZ_CLOSE_TYPE.NEXT_LEVEL }, closed);
+	}
+
+	[Fact]
+	public void SettingsOpenedFromThePauseReportItOnCloseAndOnEscape()
+	{
+		List<object> closed = new List<object>();
+		string log = Capture(() =>
+		{
+			Host host = Start(new StringWriter());
+			foreach (string command in new[] { "tap Close", "escape" })
+			{
+				Scene.ShowPopup("SettingPopup", "pause", close => closed.Add(close));
+				host.Execute(command);
+			}
+		});
+		Assert.DoesNotContain("[error]", log);
+		Assert.Equal(new object[] { POPUP_STATUS.PAUSE, POPUP_STATUS.PAUSE }, closed);
+	}
+
+	[Fact]
+	public void ADragBackOntoItsStartSelectsTheStartLetterAndOnlyAPressAndReleaseOnAKeywordOpensItsPhrase()
+	{
+		StringWriter screen = new StringWriter();
+		List<string> shows = new List<string>();
+		string letter = null;
+		string log = Capture(() =>
+		{
+			Root data = DataContainer<Root>.Data;
+			data.options.record.isFirstPlay = false;
+			data.saveData.record.lastPackageNum = data.saveData.record.lastLevelNum = data.saveData.record.lastQuestion = 0;
+			Host host = Start(screen);
+			Letter[] letters = Resources.FindObjectsOfTypeAll<Letter>().Where(l => l.gameObject.activeInHierarchy).OrderBy(l => l.Data.Index).ToArray();
+			Keyword keyword = Resources.FindObjectsOfTypeAll<Keyword>().First(k => k.gameObject.activeInHierarchy);
+			Vector3 start = Camera.main.WorldToScreenPoint(letters[0].transform.position);
+			Vector3 next = Camera.main.WorldToScreenPoint(letters[1].transform.position);
+			Vector3 onKeyword = Camera.main.WorldToScreenPoint(keyword.transform.position);
+			letter = letters[0].Data.Text.ToUpper();
+			Mouse(true, start, next, start);
+			screen.GetStringBuilder().Clear();
+			host.Execute("show");
+			shows.Add(screen.ToString());
+			Mouse(false, start);
+			// A press on the keyword released off everything, then a drag that ends on it.
+			Mouse(true, onKeyword);
+			Mouse(false, new Vector3(-1000f, -1000f, 0f));
+			Mouse(true, start, onKeyword);
+			Mouse(false, onKeyword);
+			screen.GetStringBuilder().Clear();
+			host.Execute("show");
+			shows.Add(screen.ToString());
+		});
+		Assert.DoesNotContain("[error]", log);
+		Assert.Contains("Selection: " + letter + " \n", shows[0]);
+		Assert.DoesNotContain("Phrase:", shows[1]);
 	}
 
 	[Fact]
@@ -328,7 +426,12 @@ public class LogicTests : IDisposable
 		pager.activePageIcon.spriteName = "page_on";
 		pager.deactivePageIcon = Child<tk2dSprite>(scroll, "Off");
 		pager.deactivePageIcon.spriteName = "page_off";
+		GameObject single = new GameObject("Single");
+		single.SetActive(false);
+		tk2dUIScrollableArea one = single.AddComponent<tk2dUIScrollableAreaPager>().GetComponent<tk2dUIScrollableArea>();
+		one.ContentLength = one.VisibleAreaLength = 1000f;
 		scroll.SetActive(true);
+		single.SetActive(true);
 		Engine.Step(Frame);
 		Transform icons = scroll.transform.Find("PageIcons");
 		Assert.Equal(-425f, icons.localPosition.y);
@@ -337,7 +440,7 @@ public class LogicTests : IDisposable
 		List<string> pages = new List<string>();
 		foreach (float released in new[] { 0.3f, 0.4f, 0.9f, 0.3f })
 		{
-			area.Value = released;
+			area.Value = one.Value = released;
 			Input.SetMouse(Vector3.zero, true);
 			Engine.Step(Frame);
 			Input.SetMouse(Vector3.zero, false);
@@ -345,6 +448,7 @@ public class LogicTests : IDisposable
 			pages.Add(area.Value.ToString("0.00") + " " + marked());
 		}
 		Assert.Equal(new[] { "0.33 -*--", "0.33 -*--", "0.67 --*-", "0.33 -*--" }, pages);
+		Assert.Equal(0f, one.Value);
 	}
 
 	[Fact]
@@ -376,11 +480,23 @@ public class LogicTests : IDisposable
 			TimeSpan.FromHours(30).ToExpireString(), TimeSpan.FromSeconds(90).ToExpireString(), TimeSpan.FromSeconds(45).ToExpireString() });
 		Assert.Equal((new Vector2(4f, 5f), new Vector3(2f, 3f, 9f)), (new Vector2(1f, 2f).AddX(3f).SetY(5f), new Vector3(1f, 3f, 4f).SetX(2f).AddZ(5f)));
 		XmlDocument xml = new XmlDocument();
-		xml.LoadXml("<item count=\"3\" name=\"hint\"/>");
+		xml.LoadXml("<item count=\"3\" name=\"hint\" scale=\"1.5\"/>");
 		XmlNode node = xml.DocumentElement;
 		string name;
 		node.GetAttribute(out name, "name");
 		Assert.Equal((3, "hint"), (node.GetAttribute<int>("count"), name));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator = ".";
+		try
+		{
+			Assert.Equal(1.5f, node.GetAttribute<float>("scale"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 
 		GameObject parent = new GameObject("Parent");
 		parent.transform.localPosition = new Vector3(10f, 0f, 0f);

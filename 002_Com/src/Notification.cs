@@ -57,7 +57,7 @@ public static class Notification
         string message = "Hurry up to get the daily hints! Limited Time Offer! 7 Days available only!";
 
         DateTime date = DateTime.UtcNow;
-        date = date.AddHours(-timezone.Hours);
+        date = date.Add(-timezone);
         date = date.AddSeconds(rewardSec);
 
         string key = "DAILY_REWARD_KEY";

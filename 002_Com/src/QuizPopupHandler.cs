@@ -228,7 +228,8 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 
 	void OnClickExampleItem(tk2dUIItem item) {
 		int exampleIndex = GetExampleIndex(item);
-		if (exampleIndex == -1) {
+		// Once submitted, the choice stays until the result has shown.
+		if (exampleIndex == -1 || clear.activeSelf) {
 			return;
 		}
 		if (!checkIcon.gameObject.activeSelf) {

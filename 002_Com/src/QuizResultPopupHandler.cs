@@ -158,15 +158,15 @@ public class QuizResultPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		Sound.Play("page");
 		int packageNum = DataContainer<Data.Root>.Data.currentPackage.num;
 		int levelNum = DataContainer<Data.Root>.Data.currentLevel.num;
-		// After the last level of a package this moves to level 0 of the next package; nothing
-		// checks that one exists.
+		// After the last level of a package this moves to level 0 of the next package; past the
+		// last package the title shows the mode, as the score popup does.
 		if (DataContainer<Data.Root>.Data.currentLevel.num == DataContainer<Data.Root>.Data.currentPackage.levels.Length -1) {
 			packageNum = DataContainer<Data.Root>.Data.currentPackage.num + 1;
 			levelNum = 0;
 		} else {
 			levelNum++;
 		}
-		trickTitle.text = DataContainer<Data.Root>.Data.packages[packageNum].levels[levelNum].display.ToUpper();
+		trickTitle.text = packageNum < DataContainer<Data.Root>.Data.packages.Length ? DataContainer<Data.Root>.Data.packages[packageNum].levels[levelNum].display.ToUpper() : DataContainer<Data.Root>.Data.currentPackage.mode.ToUpper();
 		trickTitle.Commit();
 
 		// Closes only after the page-out, so the next level's title shows during the effect.

@@ -11,8 +11,8 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd {
 	public PageEffect			pageEffect;
 
 	/// <summary>
-	/// Set whenever OnEnterPopup receives any non-null param; closing then reports
-	/// POPUP_STATUS.PAUSE.
+	/// Set whenever OnEnterPopup receives any non-null param; closing, by Close or Escape, then
+	/// reports POPUP_STATUS.PAUSE.
 	/// </summary>
 	private bool isFromPause = false;
 
@@ -48,7 +48,7 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd {
 	{
 		Sound.Play("page");
 		
-		Scene.ClosePopup("SettingPopup");
+		Scene.ClosePopup("SettingPopup", isFromPause ? (object)POPUP_STATUS.PAUSE : null);
 	}
 	
 	private void SetInit()

@@ -206,6 +206,7 @@ public class WordSearch : MonoBehaviour
 		}
 		else
 		{
+			downKeyword = null;
 			// If the release falls on empty space, the selection is still checked as long as
 			// letters were picked during the drag.
 			if (checkLettersIndex.Length > 0)
@@ -215,8 +216,8 @@ public class WordSearch : MonoBehaviour
 			}
 			return;
 		}
-		// A tap that ends on a keyword or letter clears downKeyword, so only a press and release
-		// on the same keyword opens its phrase.
+		// Every release clears downKeyword, so only a press and release on the same keyword opens
+		// its phrase.
 		downKeyword = null;
 		CheckSolutionKeyword();
 		WordSearchManager.GameClear();
@@ -396,10 +397,9 @@ public class WordSearch : MonoBehaviour
 
 	void DrawlineLetters(Vector2 directionVector, Vector2 endPoint, Vector2 startPoint)
 	{
-		// The loop stops one step past the end point so the end cell is included; a start equal to
-		// the end never reaches this point because DrawLetters only redraws when the end cell
-		// differs from the previous one.
-		while (startPoint != endPoint + directionVector)
+		// The loop stops one step past the end point so the end cell is included; a drag back onto
+		// the start cell has no direction, and still selects the start letter.
+		do
 		{
 			int index = (int)(startPoint.y) * WordSearchManager.GRID_WIDTH + (int)(startPoint.x);
 			if (0 <= index && index < letterCount)
@@ -407,7 +407,7 @@ public class WordSearch : MonoBehaviour
 				pickLetters.Add(letters[index]);
 			}
 			startPoint += directionVector;
-		}
+		} while (startPoint != endPoint + directionVector);
 		DisplayPickLetter();
 		DrawPick(pick, startPickLetter, endPickLetter, directionVector);
 	}
@@ -1062,7 +1062,7 @@ public class WordSearch : MonoBehaviour
 						}
 						else
 						{
-							pageEffect.ShowPageOutEffect(delegate ()
+							pageEffect.ShowPageInEffect(delegate ()
 							{
 								if (close != null)
 								{

@@ -30,9 +30,9 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 		Debugger.Assert (Mathf.Approximately (scrollArea.ContentLength % scrollArea.VisibleAreaLength, 0), "Must be a multiple of 'ContentLength' is 'VisibleAreaLength'.");
 
 		// Example: content 3000, visible 1000 gives 3 pages. Scroll Value runs 0..1, so each page
-		// is 0.5 of Value, and a snap needs a drag of at least about 0.167.
+		// is 0.5 of Value, and a snap needs a drag of at least about 0.167. A single page stays at 0.
 		itemCount = (int)(scrollArea.ContentLength / scrollArea.VisibleAreaLength);
-		itemOffSet = 1f / (itemCount - 1);
+		itemOffSet = 1f / Mathf.Max(itemCount - 1, 1);
 		threshold = itemOffSet / 3f;
 
 		if (pageIconPosition != PAGE_ICON_POSITION.DISABLE) {
@@ -97,8 +97,8 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 		}
 
 		pageIcons = new List<tk2dSprite> ();
-		// Example: 3 icons with offset 35 are placed at x = -52.5, -17.5, 17.5.
-		float initX =  itemCount * 0.5f * iconOffset * -1f;
+		// Example: 3 icons with offset 35 are placed at x = -35, 0, 35.
+		float initX =  (itemCount - 1) * 0.5f * iconOffset * -1f;
 		for (int i = 0; i < itemCount; i++) {
 			GameObject icon = GameObject.Instantiate (deactivePageIcon.gameObject);
 			icon.transform.parent = go.transform;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using Holoville.HOTween;
@@ -290,12 +291,16 @@ public static class Util
 	public static Tweener MoveTo( Vector3 from, Vector3 to, float time, EaseType easeType, TweenDelegate.TweenCallback onComplete )
 	{
 		// Every call creates a new empty GameObject, and the tween moves its position from 'from'
-		// to 'to'.
+		// to 'to'; the object is destroyed once the tween completes.
 		Transform transform = new GameObject().transform;
 		transform.position = from;
 		
 		Tweener result =
-		HOTween.To(transform, time, new TweenParms().Prop("position", to).Ease(easeType).OnComplete(onComplete));
+		HOTween.To(transform, time, new TweenParms().Prop("position", to).Ease(easeType).OnComplete(delegate() {
+			if (onComplete != null)
+				onComplete();
+			GameObject.Destroy(transform.gameObject);
+		}));
 		
 		return result;
 	}
@@ -384,13 +389,13 @@ public static class XmlNodeEx
 {
 	public static T GetAttribute<T>( this XmlNode node, string attribute )
 	{
-		// A missing attribute throws NullReferenceException; conversion follows the current
-		// culture, so "1.5" may not parse as a float on every device.
-		return (T)Convert.ChangeType( node.Attributes[attribute].Value, typeof(T) );
+		// A missing attribute throws NullReferenceException; numbers are read in the invariant
+		// culture, so "1.5" is a float on every device.
+		return (T)Convert.ChangeType( node.Attributes[attribute].Value, typeof(T), CultureInfo.InvariantCulture );
 	}
 	
 	public static void GetAttribute<T>( this XmlNode node, out T v, string attribute )
 	{
-		v = (T)Convert.ChangeType( node.Attributes[attribute].Value, typeof(T) );
+		v = (T)Convert.ChangeType( node.Attributes[attribute].Value, typeof(T), CultureInfo.InvariantCulture );
 	}
 }
