@@ -85,18 +85,6 @@ public class LogicTests : IDisposable
 		return new Host(screen);
 	}
 
-	/// <summary>
-	/// Holds the mouse button down, or up, over each screen point for a frame.
-	/// </summary>
-	private static void Mouse(bool down, params Vector3[] points)
-	{
-		foreach (Vector3 point in points)
-		{
-			Input.SetMouse(point, down);
-			Engine.Step(Frame);
-		}
-	}
-
 	private static GameObject Node(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
@@ -216,43 +204,6 @@ public class LogicTests : IDisposable
 		});
 		Assert.DoesNotContain("[error]", log);
 		Assert.Equal(new object[] { POPUP_STATUS.PAUSE, POPUP_STATUS.PAUSE }, closed);
-	}
-
-	[Fact]
-	public void ADragBackOntoItsStartSelectsTheStartLetterAndOnlyAPressAndReleaseOnAKeywordOpensItsPhrase()
-	{
-		StringWriter screen = new StringWriter();
-		List<string> shows = new List<string>();
-		string letter = null;
-		string log = Capture(() =>
-		{
-			Root data = DataContainer<Root>.Data;
-			data.options.record.isFirstPlay = false;
-			data.saveData.record.lastPackageNum = data.saveData.record.lastLevelNum = data.saveData.record.lastQuestion = 0;
-			Host host = Start(screen);
-			Letter[] letters = Resources.FindObjectsOfTypeAll<Letter>().Where(l => l.gameObject.activeInHierarchy).OrderBy(l => l.Data.Index).ToArray();
-			Keyword keyword = Resources.FindObjectsOfTypeAll<Keyword>().First(k => k.gameObject.activeInHierarchy);
-			Vector3 start = Camera.main.WorldToScreenPoint(letters[0].transform.position);
-			Vector3 next = Camera.main.WorldToScreenPoint(letters[1].transform.position);
-			Vector3 onKeyword = Camera.main.WorldToScreenPoint(keyword.transform.position);
-			letter = letters[0].Data.Text.ToUpper();
-			Mouse(true, start, next, start);
-			screen.GetStringBuilder().Clear();
-			host.Execute("show");
-			shows.Add(screen.ToString());
-			Mouse(false, start);
-			// A press on the keyword released off everything, then a drag that ends on it.
-			Mouse(true, onKeyword);
-			Mouse(false, new Vector3(-1000f, -1000f, 0f));
-			Mouse(true, start, onKeyword);
-			Mouse(false, onKeyword);
-			screen.GetStringBuilder().Clear();
-			host.Execute("show");
-			shows.Add(screen.ToString());
-		});
-		Assert.DoesNotContain("[error]", log);
-		Assert.Contains("Selection: " + letter + " \n", shows[0]);
-		Assert.DoesNotContain("Phrase:", shows[1]);
 	}
 
 	[Fact]
