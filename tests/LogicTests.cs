@@ -75,13 +75,9 @@ public class LogicTests : IDisposable
 	/// </summary>
 	private static Host Start(TextWriter screen)
 	{
-		foreach ((string key, object value) in JobTests.Today())
-		{
-			if (value is int)
-				PlayerPrefs.SetInt(key, (int)value);
-			else
-				PlayerPrefs.SetString(key, (string)value);
-		}
+		string today = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss");
+		PlayerPrefs.SetString("dailyRewardStartDate", today);
+		PlayerPrefs.SetString("dailyRewardDate", today);
 		return new Host(screen);
 	}
 
