@@ -6,7 +6,7 @@ using Data;
 /// <summary>
 /// Builds the game data (packages easy, normal and hard, two levels each, each level with two
 /// word-search boards made by WordBank and a two-question quiz) and writes it with DataBuilder to
-/// the path given, by default 002_Com/Resources/data.bytes. Verses are from the King James Version.
+/// the path given, by default Resources/data.bytes. Verses are from the King James Version.
 /// </summary>
 public static class Program
 {
@@ -171,7 +171,7 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		string path = args.Length > 0 ? args[0] : "002_Com/Resources/data.bytes";
+		string path = args.Length > 0 ? args[0] : "Resources/data.bytes";
 		Package[] packages = new Package[modes.Length];
 		for (int p = 0; p < packages.Length; p++)
 		{
