@@ -19,7 +19,7 @@ public static class BMPool
 		BMRecycler item = pool.Find(r => r.recycleState == RECYCLE_STATE.ABANDONED);
 		if (item == null)
 		{
-			GameObject go = Object.Instantiate(Resources.Load<GameObject>(prefabName)) as GameObject;
+			GameObject go = Object.Instantiate(Resources.Load<GameObject>(prefabName));
 			go.name = prefabName;
 			item = go.GetComponent<BMRecycler>();
 			pool.Add(item);

@@ -79,7 +79,7 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
 		message.Commit();
 
-		todayRewardCount.text = string.Format("x{0}", hint.ToString());
+		todayRewardCount.text = string.Format("x{0}", hint);
 		todayRewardCount.Commit();
 		
 		// The reward is added on entry, before the player taps receive.

@@ -39,27 +39,26 @@ public sealed class DataBuilder : TypeModel
             ProtoWriter.WriteInt32 (__num, writer);
         }
         string __display = source.display;
-        if ((object) __display != (object) null)
+        if (__display != null)
         {
             ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
             ProtoWriter.WriteString (__display, writer);
         }
         byte[] __color = source.color;
-        if ((object) __color != (object) null)
+        if (__color != null)
         {
             ProtoWriter.WriteFieldHeader (3, WireType.String, writer);
             ProtoWriter.WriteBytes (__color, writer);
         }
         Data.Question[] __questions = source.questions;
-        if ((object) __questions != (object) null)
+        if (__questions != null)
         {
-            Data.Question[] questionItems = __questions;
             // A repeated field is written as one length-prefixed entry per element, each with its
             // own header, not as a single block. Null elements are skipped, so an array of 3 with
             // one null comes back as an array of 2 and positions shift.
-            foreach (Data.Question value in questionItems)
+            foreach (Data.Question value in __questions)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (4, WireType.String, writer);
                     // StartSubItem and EndSubItem bracket the nested message so its length prefix
@@ -72,7 +71,7 @@ public sealed class DataBuilder : TypeModel
             }
         }
         string __key = source.key;
-        if ((object) __key != (object) null)
+        if (__key != null)
         {
             // Field 100 stands apart from the low numbers, and Options, Package, Quiz and SaveData
             // use the same number for their own key, so key is field 100 in each of these types.
@@ -100,8 +99,7 @@ public sealed class DataBuilder : TypeModel
                     // for tracking objects and is repeated in every case.
                     if (instance == null)
                         ProtoReader.NoteObject (instance = new Data.Level (), reader);
-                    int num = reader.ReadInt32 ();
-                    instance.num = num;
+                    instance.num = reader.ReadInt32 ();
                     break;
                 case 2:
                     if (instance == null)
@@ -178,7 +176,7 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.Options), source.GetType ());
         }
         string __key = source.key;
-        if ((object) __key != (object) null)
+        if (__key != null)
         {
             ProtoWriter.WriteFieldHeader (100, WireType.String, writer);
             ProtoWriter.WriteString (__key, writer);
@@ -229,18 +227,17 @@ public sealed class DataBuilder : TypeModel
             ProtoWriter.WriteInt32 (__num, writer);
         }
         string __mode = source.mode;
-        if ((object) __mode != (object) null)
+        if (__mode != null)
         {
             ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
             ProtoWriter.WriteString (__mode, writer);
         }
         Data.Level[] __levels = source.levels;
-        if ((object) __levels != (object) null)
+        if (__levels != null)
         {
-            Data.Level[] levelItems = __levels;
-            foreach (Data.Level value in levelItems)
+            foreach (Data.Level value in __levels)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (3, WireType.String, writer);
                     SubItemToken subToken = ProtoWriter.StartSubItem (value, writer);
@@ -250,12 +247,11 @@ public sealed class DataBuilder : TypeModel
             }
         }
         Data.Quiz[] __quizs = source.quizs;
-        if ((object) __quizs != (object) null)
+        if (__quizs != null)
         {
-            Data.Quiz[] quizItems = __quizs;
-            foreach (Data.Quiz value2 in quizItems)
+            foreach (Data.Quiz value2 in __quizs)
             {
-                if ((object) value2 != (object) null)
+                if (value2 != null)
                 {
                     ProtoWriter.WriteFieldHeader (4, WireType.String, writer);
                     SubItemToken subToken = ProtoWriter.StartSubItem (value2, writer);
@@ -265,7 +261,7 @@ public sealed class DataBuilder : TypeModel
             }
         }
         string __key = source.key;
-        if ((object) __key != (object) null)
+        if (__key != null)
         {
             ProtoWriter.WriteFieldHeader (100, WireType.String, writer);
             ProtoWriter.WriteString (__key, writer);
@@ -281,8 +277,7 @@ public sealed class DataBuilder : TypeModel
                 case 1:
                     if (instance == null)
                         ProtoReader.NoteObject (instance = new Data.Package (), reader);
-                    int num = reader.ReadInt32 ();
-                    instance.num = num;
+                    instance.num = reader.ReadInt32 ();
                     break;
                 case 2:
                     if (instance == null)
@@ -367,18 +362,17 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.Question), source.GetType ());
         }
         byte[] __board = source.board;
-        if ((object) __board != (object) null)
+        if (__board != null)
         {
             ProtoWriter.WriteFieldHeader (1, WireType.String, writer);
             ProtoWriter.WriteBytes (__board, writer);
         }
         Data.Word[] __words = source.words;
-        if ((object) __words != (object) null)
+        if (__words != null)
         {
-            Data.Word[] wordItems = __words;
-            foreach (Data.Word value in wordItems)
+            foreach (Data.Word value in __words)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
                     SubItemToken subToken = ProtoWriter.StartSubItem (value, writer);
@@ -388,14 +382,13 @@ public sealed class DataBuilder : TypeModel
             }
         }
         byte[][] __answer = source.answer;
-        if ((object) __answer != (object) null)
+        if (__answer != null)
         {
-            byte[][] answerItems = __answer;
             // Each inner array is a separate field-3 entry; a null inner array is dropped, which
             // shortens the outer array and shifts the indexes of later answers.
-            foreach (byte[] value2 in answerItems)
+            foreach (byte[] value2 in __answer)
             {
-                if ((object) value2 != (object) null)
+                if (value2 != null)
                 {
                     ProtoWriter.WriteFieldHeader (3, WireType.String, writer);
                     ProtoWriter.WriteBytes (value2, writer);
@@ -488,12 +481,11 @@ public sealed class DataBuilder : TypeModel
             ProtoWriter.WriteInt32 (__num, writer);
         }
         Data.QuizQuestion[] __questions = source.questions;
-        if ((object) __questions != (object) null)
+        if (__questions != null)
         {
-            Data.QuizQuestion[] questionItems = __questions;
-            foreach (Data.QuizQuestion value in questionItems)
+            foreach (Data.QuizQuestion value in __questions)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
                     SubItemToken subToken = ProtoWriter.StartSubItem (value, writer);
@@ -503,7 +495,7 @@ public sealed class DataBuilder : TypeModel
             }
         }
         string __key = source.key;
-        if ((object) __key != (object) null)
+        if (__key != null)
         {
             ProtoWriter.WriteFieldHeader (100, WireType.String, writer);
             ProtoWriter.WriteString (__key, writer);
@@ -519,8 +511,7 @@ public sealed class DataBuilder : TypeModel
                 case 1:
                     if (instance == null)
                         ProtoReader.NoteObject (instance = new Data.Quiz (), reader);
-                    int num = reader.ReadInt32 ();
-                    instance.num = num;
+                    instance.num = reader.ReadInt32 ();
                     break;
                 case 2:
                     if (instance == null)
@@ -573,18 +564,17 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.QuizQuestion), source.GetType ());
         }
         string __question = source.question;
-        if ((object) __question != (object) null)
+        if (__question != null)
         {
             ProtoWriter.WriteFieldHeader (1, WireType.String, writer);
             ProtoWriter.WriteString (__question, writer);
         }
         string[] __examples = source.examples;
-        if ((object) __examples != (object) null)
+        if (__examples != null)
         {
-            string[] exampleItems = __examples;
-            foreach (string value in exampleItems)
+            foreach (string value in __examples)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
                     ProtoWriter.WriteString (value, writer);
@@ -592,7 +582,7 @@ public sealed class DataBuilder : TypeModel
             }
         }
         string __answer = source.answer;
-        if ((object) __answer != (object) null)
+        if (__answer != null)
         {
             ProtoWriter.WriteFieldHeader (3, WireType.String, writer);
             ProtoWriter.WriteString (__answer, writer);
@@ -662,7 +652,7 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.Root), source.GetType ());
         }
         Data.Options __options = source.options;
-        if ((object) __options != (object) null)
+        if (__options != null)
         {
             ProtoWriter.WriteFieldHeader (1, WireType.String, writer);
             SubItemToken subToken = ProtoWriter.StartSubItem (__options, writer);
@@ -670,12 +660,11 @@ public sealed class DataBuilder : TypeModel
             ProtoWriter.EndSubItem (subToken, writer);
         }
         Data.Package[] __packages = source.packages;
-        if ((object) __packages != (object) null)
+        if (__packages != null)
         {
-            Data.Package[] packageItems = __packages;
-            foreach (Data.Package value in packageItems)
+            foreach (Data.Package value in __packages)
             {
-                if ((object) value != (object) null)
+                if (value != null)
                 {
                     ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
                     SubItemToken subToken = ProtoWriter.StartSubItem (value, writer);
@@ -685,7 +674,7 @@ public sealed class DataBuilder : TypeModel
             }
         }
         Data.SaveData __saveData = source.saveData;
-        if ((object) __saveData != (object) null)
+        if (__saveData != null)
         {
             ProtoWriter.WriteFieldHeader (10, WireType.String, writer);
             SubItemToken subToken = ProtoWriter.StartSubItem (__saveData, writer);
@@ -769,7 +758,7 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.SaveData), source.GetType ());
         }
         string __key = source.key;
-        if ((object) __key != (object) null)
+        if (__key != null)
         {
             ProtoWriter.WriteFieldHeader (100, WireType.String, writer);
             ProtoWriter.WriteString (__key, writer);
@@ -810,13 +799,13 @@ public sealed class DataBuilder : TypeModel
             TypeModel.ThrowUnexpectedSubtype (typeof (Data.Word), source.GetType ());
         }
         string __word = source.word;
-        if ((object) __word != (object) null)
+        if (__word != null)
         {
             ProtoWriter.WriteFieldHeader (1, WireType.String, writer);
             ProtoWriter.WriteString (__word, writer);
         }
         string __phrase = source.phrase;
-        if ((object) __phrase != (object) null)
+        if (__phrase != null)
         {
             ProtoWriter.WriteFieldHeader (2, WireType.String, writer);
             ProtoWriter.WriteString (__phrase, writer);

@@ -37,11 +37,8 @@ public class Letter : BMRecycler {
 		
 	public Vector2 GetPoint()
 	{
-		Vector2 point = Vector2.zero;
-
 		// Index is row-major. Example: with GRID_WIDTH 10, index 23 gives column 3, row 2.
-		point = new Vector2 (Data.Index % WordSearchManager.GRID_WIDTH, Data.Index / WordSearchManager.GRID_WIDTH);
-		return point;
+		return new Vector2 (Data.Index % WordSearchManager.GRID_WIDTH, Data.Index / WordSearchManager.GRID_WIDTH);
 	}
 
 	public void CheckLetter(bool isStart = false, bool isEnd = false)

@@ -21,18 +21,18 @@ public static class Notification
         }
 
         DateTime rewardDate = new DateTime();
-        DateTime testDate = DateTime.UtcNow;
+        DateTime currentDate = DateTime.UtcNow;
         TimeSpan span;
 
         if (DateTime.TryParse(strRewardDate, out rewardDate))
         {
-            span = testDate - rewardDate;
+            span = currentDate - rewardDate;
         }
         else
         {
             // A date that cannot be parsed counts as exactly one day ago, which gives a full 86400
             // s wait.
-            span = testDate - testDate.AddDays(-1);
+            span = currentDate - currentDate.AddDays(-1);
         }
 
         if (span.Days >= 1)

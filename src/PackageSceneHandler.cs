@@ -101,8 +101,8 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
 		scrollView.VisibleAreaLength = visibleAreaLength;
 		nextLocation = new Vector3(0, -55, -1);
-        Level[] ll = DataContainer<Root>.Data.currentPackage.levels;
-        int length = ll.Length;
+        Level[] levels = DataContainer<Root>.Data.currentPackage.levels;
+        int length = levels.Length;
 
         // Creates only the missing items; a negative count makes the loop do nothing, so extra
         // pooled items stay as they are.
@@ -110,12 +110,12 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
 		for (int i = 0; i < length; i++)
 		{
-            levelItems[i].SetData(ll[i]);
+            levelItems[i].SetData(levels[i]);
 			levelItems[i].transform.localPosition = nextLocation;
 			// Items are stacked downward from y -55 in steps of 100, e.g. the third item sits at y
 			// -255.
 			nextLocation.y -= levelItemHeight;
-            if (ll[i].record.IsClear == true)
+            if (levels[i].record.IsClear == true)
 			{
 				clearCount += 1;
 			}
@@ -126,8 +126,7 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		
 		// The scroll length matches the stacking, e.g. 12 levels give 1200.
 		scrollView.ContentLength = length * levelItemHeight;
-        string modename = DataContainer<Root>.Data.currentPackage.mode;
-        mode.text = modename.ToUpper();
+        mode.text = DataContainer<Root>.Data.currentPackage.mode.ToUpper();
 		mode.Commit();
 	}
 

@@ -73,7 +73,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		int currentQuestion = DataContainer<Data.Root>.Data.currentPackage.quizs[levelNum].CurrentQuestion;
 		Debug.Log("Quiz : " + currentQuestion);
 		quiz = DataContainer<Data.Root>.Data.currentPackage.quizs[levelNum].questions[currentQuestion];
-		checkIcon.gameObject.SetActive(false);
+		checkIcon.SetActive(false);
 		clear.SetActive(false);
 		title.text = DataContainer<Data.Root>.Data.currentLevel.display.ToUpper();
 		title.Commit();
@@ -115,7 +115,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		Sound.Play("page");
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
-		param["playTime"] = time.ToString();
+		param["playTime"] = time;
 		// Closing without answering reports clearCount+1, which here is 2.
 		param["clearCount"] = string.Format("{0}", clearCount+1);
 
@@ -139,7 +139,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		
 		Sound.Play("page");
 
-		string valueCount = "F";
+		string result = "F";
 		// Disabling the collider blocks a second submit while the result shows.
 		submitObj.enabled = false;
 
@@ -148,7 +148,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 
 		if (exTexts[selectExampleIndex].text.ToUpper() == quiz.answer.ToUpper()) {
 			clearCount++;
-			valueCount = "C";
+			result = "C";
 			clearText.text = "CORRECT";
 			clearText.Commit();
 
@@ -166,7 +166,7 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 			clearText.Commit();
 		}
 
-		GARLATORHelper.logEvent("QUIZ", DataContainer<Data.Root>.Data.currentPackage.mode, string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentLevel.num + 1, valueCount));
+		GARLATORHelper.logEvent("QUIZ", DataContainer<Data.Root>.Data.currentPackage.mode, string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentLevel.num + 1, result));
 		if (DataContainer<Data.Root>.Data.currentLevel.record.starCount < (clearCount + 1)) {
 			DataContainer<Data.Root>.Data.currentLevel.record.starCount = (clearCount+1);
 			DataContainer<Data.Root>.Data.currentLevel.SaveContext();
@@ -193,8 +193,8 @@ public class QuizPopup2Handler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		if (exampleIndex == -1 || clear.activeSelf) {
 			return;
 		}
-		if (!checkIcon.gameObject.activeSelf) {
-			checkIcon.gameObject.SetActive(true);
+		if (!checkIcon.activeSelf) {
+			checkIcon.SetActive(true);
 		}
 		submitObj.gameObject.SetActive(true);
 		submitObj.enabled = true;

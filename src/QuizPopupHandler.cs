@@ -83,7 +83,7 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		int currentQuestion = DataContainer<Data.Root>.Data.currentPackage.quizs[levelNum].CurrentQuestion;
 		Debug.Log("Quiz : " + currentQuestion);
 		quiz = DataContainer<Data.Root>.Data.currentPackage.quizs[levelNum].questions[currentQuestion];
-		checkIcon.gameObject.SetActive(false);
+		checkIcon.SetActive(false);
 		clear.SetActive(false);
 		title.text = DataContainer<Data.Root>.Data.currentLevel.display.ToUpper();
 		title.Commit();
@@ -153,7 +153,7 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		
 		Sound.Play("page");
 
-		string valueCount = "F";
+		string result = "F";
 		submitObj.enabled = false;
 
 		Dictionary<string, string> param = new Dictionary<string, string>();
@@ -161,7 +161,7 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 
 		// Case-insensitive match, so "apple" and "APPLE" count as the same answer.
 		if (exTexts[selectExampleIndex].text.ToUpper() == quiz.answer.ToUpper()) {
-			valueCount = "C";
+			result = "C";
 			clearCount++;
 			clearText.text = "CORRECT";
 			clearText.Commit();
@@ -179,7 +179,7 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 			clearText.text = "WRONG";
 			clearText.Commit();
 		}
-		GARLATORHelper.logEvent("QUIZ", DataContainer<Data.Root>.Data.currentPackage.mode, string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentLevel.num + 1, valueCount));
+		GARLATORHelper.logEvent("QUIZ", DataContainer<Data.Root>.Data.currentPackage.mode, string.Format("{0}_{1}", DataContainer<Data.Root>.Data.currentLevel.num + 1, result));
 		// Stars only go up here, so retrying never lowers a saved record.
 		if (DataContainer<Data.Root>.Data.currentLevel.record.starCount < (clearCount + 1)) {
 			DataContainer<Data.Root>.Data.currentLevel.record.starCount = (clearCount+1);
@@ -232,8 +232,8 @@ public class QuizPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase {
 		if (exampleIndex == -1 || clear.activeSelf) {
 			return;
 		}
-		if (!checkIcon.gameObject.activeSelf) {
-			checkIcon.gameObject.SetActive(true);
+		if (!checkIcon.activeSelf) {
+			checkIcon.SetActive(true);
 		}
 		submitObj.gameObject.SetActive(true);
 		submitObj.enabled = true;

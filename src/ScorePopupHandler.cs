@@ -97,7 +97,7 @@ public class ScorePopupHandler : MonoBehaviour, IPopupWnd
 	{
 		float best = DataContainer<Data.Root>.Data.currentLevel.record.BestTime;
 		// Fractional seconds are dropped, e.g. a time of 125.7 s shows as "02:05".
-		string bestM = string.Format("{0}:{1}", ((int)time/60).ToString("00"), ((int)time%60).ToString("00"));
+		string playTime = string.Format("{0}:{1}", ((int)time/60).ToString("00"), ((int)time%60).ToString("00"));
 
 		// 0 or 1 star gives Good, 2 gives Great, 3 or more gives Perfect.
 		if(starCount < 2)
@@ -116,11 +116,11 @@ public class ScorePopupHandler : MonoBehaviour, IPopupWnd
 		// A tie with the stored best also shows the Best Time label.
 		if(best >= time)
 		{
-			timeText.text = "Best Time : " + bestM;
+			timeText.text = "Best Time : " + playTime;
 		}
 		else
 		{
-			timeText.text = "Time : " + bestM;
+			timeText.text = "Time : " + playTime;
 		}
 
 		title.Commit();
@@ -210,18 +210,18 @@ public class ScorePopupHandler : MonoBehaviour, IPopupWnd
 	{
 		Sound.Play("page");
 		
-		int p = DataContainer<Data.Root>.Data.currentPackage.num;
-		int l = DataContainer<Data.Root>.Data.currentLevel.num;
+		int packageNum = DataContainer<Data.Root>.Data.currentPackage.num;
+		int levelNum = DataContainer<Data.Root>.Data.currentLevel.num;
 		
 		// After the last level of a package, play moves on to level 0 of the next package.
-		if( l == DataContainer<Data.Root>.Data.currentPackage.levels.Length-1 )
+		if( levelNum == DataContainer<Data.Root>.Data.currentPackage.levels.Length-1 )
 		{
-			p = DataContainer<Data.Root>.Data.currentPackage.num+1;
-			l = 0;
+			packageNum = DataContainer<Data.Root>.Data.currentPackage.num+1;
+			levelNum = 0;
 		}
 		else
 		{
-			l = l + 1;
+			levelNum = levelNum + 1;
 		}
 
 		//DWATT 로그 적용
@@ -229,7 +229,7 @@ public class ScorePopupHandler : MonoBehaviour, IPopupWnd
 		
 		// Past the last package there is no next puzzle, so the popup leaves through Scene.Back
 		// instead of closing with NEXT_LEVEL.
-		if(p == DataContainer<Data.Root>.Data.packages.Length)
+		if(packageNum == DataContainer<Data.Root>.Data.packages.Length)
 		{
 			trickCategoryTitle.gameObject.SetActive(false);
 			trickTitle.gameObject.SetActive(true);
@@ -244,7 +244,7 @@ public class ScorePopupHandler : MonoBehaviour, IPopupWnd
 		
 		trickTitle.gameObject.SetActive(false);
 		trickCategoryTitle.gameObject.SetActive(true);
-		trickCategoryTitle.text = DataContainer<Data.Root>.Data.packages[p].levels[l].display.ToUpper();
+		trickCategoryTitle.text = DataContainer<Data.Root>.Data.packages[packageNum].levels[levelNum].display.ToUpper();
 		trickCategoryTitle.Commit();
 		
 		// The popup closes with NEXT_LEVEL only after the page-out effect completes.

@@ -268,7 +268,7 @@ public class WordSearch : MonoBehaviour
 		Vector2 startPointVector = startPickLetter.GetPoint();
 		Vector2 endPointVector = endPicker.GetPoint();
 		Vector2 directionVector = new Vector2(endPointVector.x - startPointVector.x, endPointVector.y - startPointVector.y);
-		Direction currentDirection = CheckForawrdDirection(directionVector);
+		Direction currentDirection = CheckForwardDirection(directionVector);
 		Vector2 forwardDirectionVector = GetDirectionVector(currentDirection);
 		Vector2 movedPoint = GetMovePoint(directionVector);
 		// The end point is snapped onto the nearest of the eight straight lines from the start, so
@@ -384,15 +384,13 @@ public class WordSearch : MonoBehaviour
 	{
 		// Direction is chosen from the slope y/x: between -0.5 and 0.5 counts as horizontal,
 		// between 0.5 and 2 (either sign) as diagonal, and anything steeper as vertical.
-		Direction dir = CheckForawrdDirection(_direction);
+		Direction dir = CheckForwardDirection(_direction);
 		Vector2 dirVec = this.GetDirectionVector(dir);
 		float absX = Mathf.Abs(_direction.x);
 		float absY = Mathf.Abs(_direction.y);
 		// The run length is the larger of the two offsets, so a drag of (3, -1) snaps to East and
 		// becomes (3, 0), while (3, -2) snaps to Northeast and becomes (3, -3).
-		Vector2 finalDirVec = dirVec * Mathf.Max(absX, absY);
-
-		return finalDirVec;
+		return dirVec * Mathf.Max(absX, absY);
 	}
 
 	void DrawlineLetters(Vector2 directionVector, Vector2 endPoint, Vector2 startPoint)
@@ -559,7 +557,7 @@ public class WordSearch : MonoBehaviour
 	}
 
 	public enum Direction { S, Se, Sw, N, Ne, Nw, E, W, None };
-	Direction CheckForawrdDirection(Vector2 direction)
+	Direction CheckForwardDirection(Vector2 direction)
 	{
 		// A zero x offset is handled here because the slope y/x below would otherwise divide by
 		// zero.
@@ -582,7 +580,7 @@ public class WordSearch : MonoBehaviour
 		float stage;
 		if (direction.x > 0)
 		{
-			stage = (float)direction.y / (float)direction.x;
+			stage = direction.y / direction.x;
 			if (stage < -2.0f)
 			{
 				return Direction.N;
@@ -608,7 +606,7 @@ public class WordSearch : MonoBehaviour
 		{
 			// With x negative the slope's sign flips relative to screen direction, so the same
 			// slope bands map to the mirrored compass points.
-			stage = (float)direction.y / (float)direction.x;
+			stage = direction.y / direction.x;
 			if (stage < -2.0f)
 			{
 				return Direction.S;
@@ -638,9 +636,7 @@ public class WordSearch : MonoBehaviour
 
 	private void CheckSolutionKeyword()
 	{
-		int before = WordSearchManager.checkedKeyword.Count;
 		WordSearchManager.CheckLetterSolution(checkLettersIndex, false);
-		int after = WordSearchManager.checkedKeyword.Count;
 	}
 
 	private int letterCount;
@@ -732,7 +728,6 @@ public class WordSearch : MonoBehaviour
 
 	void InitSolutionKeyword()
 	{
-		Vector3 keywordPosition = solutionKeywordDisplay.transform.position;
 		// The letters must already be placed, so InitWriteLetter has to run before this method.
 		float lastLetterPositionY = letters[letters.Count - 1].transform.position.y;
 		for (int i = 0; i < WordSearchManager.solution.Count; i++)
@@ -801,8 +796,7 @@ public class WordSearch : MonoBehaviour
 		float yOffset = height < 0 ? verticalIndex * height + height : -(verticalIndex * boardLetterSize + letterSize);
 		float x = horizontalIndex * boardLetterSize - boardSize * 0.5f + boardStartOffset;
 
-		Vector3 size = new Vector3(x, yOffset, -0.1f);
-		letterObject.transform.localPosition = size;
+		letterObject.transform.localPosition = new Vector3(x, yOffset, -0.1f);
 
 		Letter letter = letterObject.GetComponent<Letter>();
 		if (letter != null)
@@ -880,7 +874,6 @@ public class WordSearch : MonoBehaviour
 		}
 
 		Dictionary<int, byte[]> answer = WordSearchManager.answer;
-		int size = answer.Count;
 
 		for (int index = 0, maxCount = WordSearchManager.solution.Count; index < maxCount; index++)
 		{
@@ -896,7 +889,6 @@ public class WordSearch : MonoBehaviour
 				{
 					preHintIndex = index;
 				}
-				string firstLetter = WordSearchManager.solution[index].word[0].ToString();
 				// answer[index][0] is taken as the grid index of the word's first cell, and [1] as
 				// its last cell in DrawSearchedKeyword.
 				Letter firstLetterItem = letters[answer[index][0]];

@@ -73,16 +73,16 @@ public class WordSearchManager : MonoBehaviour
 
 		int curQuestion = DataContainer<Root>.Data.currentLevel.currentQuestion;
         Word[] words = DataContainer<Root>.Data.currentLevel.questions[curQuestion].words;
-        byte[][] Answers = DataContainer<Root>.Data.currentLevel.questions[curQuestion].answer;
+        byte[][] answers = DataContainer<Root>.Data.currentLevel.questions[curQuestion].answer;
 
         for (int i = 0; i < words.Length; i++)
         {
             solution.Add(i, words[i]);
         }
 
-        for (int i = 0; i < Answers.Length; i++)
+        for (int i = 0; i < answers.Length; i++)
         {
-            answer.Add(i, Answers[i]);
+            answer.Add(i, answers[i]);
         }
 
         // Each board byte becomes a one-character cell, and the cell index equals its position in
@@ -116,16 +116,16 @@ public class WordSearchManager : MonoBehaviour
 
         int curQuestion = DataContainer<Root>.Data.currentLevel.currentQuestion;
         Word[] words = DataContainer<Root>.Data.currentLevel.questions[curQuestion].words;
-        byte[][] Answers = DataContainer<Root>.Data.currentLevel.questions[curQuestion].answer;
+        byte[][] answers = DataContainer<Root>.Data.currentLevel.questions[curQuestion].answer;
 
         for (int i = 0; i < words.Length; i++)
         {
             solution.Add(i, words[i]);
         }
 
-        for (int i = 0; i < Answers.Length; i++)
+        for (int i = 0; i < answers.Length; i++)
         {
-            answer.Add(i, Answers[i]);
+            answer.Add(i, answers[i]);
         }
 
 		for (int i = 0; i < DataContainer<Root>.Data.currentLevel.questions[curQuestion].board.Length; i++)
@@ -176,14 +176,14 @@ public class WordSearchManager : MonoBehaviour
 			List<Level> levelList = new List<Level>();
 			
 			for(int i = 0; i < package.levels.Length; i++) {
-				Level levels = package.levels[i];
+				Level level = package.levels[i];
 				Level item = new Level();
-				item.key = levels.key.ToString();
+				item.key = level.key;
 				item.num = i;
-				item.display = levels.display;
-				item.color = levels.color;
+				item.display = level.display;
+				item.color = level.color;
 
-				int len = levels.questions.Length;
+				int len = level.questions.Length;
 				item.questions = new Question[len];
 				for(int j1 = 0; j1 < len; j1++)
 				{
@@ -193,8 +193,8 @@ public class WordSearchManager : MonoBehaviour
                     solution.Clear();
                     checkedKeyword.Clear();
                     board.Clear();
-					Dictionary<int, string> m_words =  GetKeyword(j, i, j1);
-					WordBank wordbank = new WordBank(m_words, difficulty, true);
+					Dictionary<int, string> words =  GetKeyword(j, i, j1);
+					WordBank wordbank = new WordBank(words, difficulty, true);
 					wordbank.grid = wordbank.Generate();
 					
 					Question question = new Question();
@@ -220,13 +220,13 @@ public class WordSearchManager : MonoBehaviour
     {
         Dictionary<int, string> words = new Dictionary<int, string>();
         int word_count = DataContainer<Root>.Data.packages[package].levels[level].questions[question].words.Length;
-        Word[] solution2 =  DataContainer<Root>.Data.packages[package].levels[level].questions[question].words;
+        Word[] questionWords =  DataContainer<Root>.Data.packages[package].levels[level].questions[question].words;
         for (int i = 0; i < word_count; i++)
         {
-            Word worditem = solution2[i];
+            Word worditem = questionWords[i];
             // Word is assigned by reference when it is a class, so this strip may also change the
             // word stored in the package data.
-            worditem.word = solution2[i].word.Replace(" ", string.Empty);
+            worditem.word = questionWords[i].word.Replace(" ", string.Empty);
             words.Add(i, worditem.word);
             solution.Add(i, worditem);
 			

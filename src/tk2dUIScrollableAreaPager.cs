@@ -49,10 +49,9 @@ public class tk2dUIScrollableAreaPager : MonoBehaviour
 				return;
 
 			float curItemValue = itemOffSet * prevPageIndex;
-			float diffValue = scrollArea.Value - curItemValue;
 			// A positive distance means a forward drag. Example: page 0 released at 0.3 gives
 			// distance 0.3, more than 0.167, so page 1.
-			float distance = diffValue;
+			float distance = scrollArea.Value - curItemValue;
 			int pageIndex = prevPageIndex;
 			if (Mathf.Abs(distance) > threshold)
 			{

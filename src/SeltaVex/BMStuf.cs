@@ -22,7 +22,7 @@ public static class ComponentEx
 	{
 		// Setting parent keeps the world transform, so the local values are reset afterwards to
 		// place the child exactly at the parent's origin.
-		GameObject child = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject child = UnityEngine.Object.Instantiate(prefab);
 		
 		child.transform.parent = component.transform;
 		child.transform.localPosition = Vector3.zero;
@@ -139,7 +139,7 @@ public static class GameObjectEx
 	
 	public static T AddChild<T> (this GameObject parent, GameObject prefab) where T : Component
 	{
-		GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject go = UnityEngine.Object.Instantiate(prefab);
 		
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = Vector3.zero;
@@ -231,9 +231,7 @@ public static class tk2dTextMeshEx
 {
 	public static void SetFontName(this tk2dTextMesh textMesh, string fontName)
 	{
-		tk2dFontData data = PackageHelper.GetFontData(fontName);
-
-		textMesh.font = data;
+		textMesh.font = PackageHelper.GetFontData(fontName);
 
 		textMesh.Commit();
 	}
@@ -246,7 +244,7 @@ public static class TransformEx
 {
 	public static GameObject AddChildFromPrefab(this Transform parent, GameObject prefab)
 	{
-		GameObject child = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject child = UnityEngine.Object.Instantiate(prefab);
 		
 		child.transform.parent = parent;
 		child.transform.localPosition = Vector3.zero;
@@ -295,14 +293,11 @@ public static class Util
 		Transform transform = new GameObject().transform;
 		transform.position = from;
 		
-		Tweener result =
-		HOTween.To(transform, time, new TweenParms().Prop("position", to).Ease(easeType).OnComplete(delegate() {
+		return HOTween.To(transform, time, new TweenParms().Prop("position", to).Ease(easeType).OnComplete(delegate() {
 			if (onComplete != null)
 				onComplete();
 			GameObject.Destroy(transform.gameObject);
 		}));
-		
-		return result;
 	}
 }
 
