@@ -249,9 +249,9 @@ public class Host
 	{
 		HashSet<int> cells = new HashSet<int>();
 		int width = WordSearchManager.GRID_WIDTH;
-		foreach (int keyword in WordSearchManager.searchedKeywordIndexs)
+		foreach (int keywordIndex in WordSearchManager.searchedKeywordIndexs)
 		{
-			byte[] answer = WordSearchManager.answer[keyword];
+			byte[] answer = WordSearchManager.answer[keywordIndex];
 			int column = answer[0] % width, row = answer[0] / width;
 			int lastColumn = answer[1] % width, lastRow = answer[1] / width;
 			int length = Math.Max(Math.Abs(lastColumn - column), Math.Abs(lastRow - row));

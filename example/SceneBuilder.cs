@@ -188,8 +188,7 @@ public class SceneBuilder
 		GameObject root = Popup("PausePopup", -100f);
 		PausePopupHandler handler = root.AddComponent<PausePopupHandler>();
 		GameObject page = PageNode(root, out handler.pageEffect, out handler.board);
-		tk2dTextMesh trickTitle;
-		handler.board2 = Trick(root, out trickTitle);
+		handler.board2 = Trick(root, out _);
 		handler.display = Text("Level", page, 0f, 350f, -1f);
 		Highlighted(Button("Resume", page, root, "OnClicResume", 0f, 200f));
 		string[] buttons = { "PlayAgain", "Setting", "Lobby", "Close" };
@@ -238,22 +237,22 @@ public class SceneBuilder
 			handler.clearText = clearText;
 			return;
 		}
-		QuizPopupHandler first = root.AddComponent<QuizPopupHandler>();
-		first.checkIcon = checkIcon;
-		first.examples = examples;
-		first.question = question;
-		first.title = title;
-		first.board = board;
-		first.trickBoard = trickBoard;
-		first.trickQuiz = Node("TrickQuiz", trickBoard.gameObject, 0f, 0f, -1f);
-		first.trickQuizTitle = trickTitle;
-		trickTitle.transform.SetParent(first.trickQuiz.transform, false);
-		first.trickScoreTitle = Text("TrickScoreTitle", trickBoard.gameObject, 0f, 400f, -1f, "SCORE").gameObject;
-		first.submitObj = submit;
-		first.pageEffect = pageEffect;
-		first.tutorial = Overlay("Tutorial", page, root, "OnClickTutorial");
-		first.clear = clear;
-		first.clearText = clearText;
+		QuizPopupHandler quizHandler = root.AddComponent<QuizPopupHandler>();
+		quizHandler.checkIcon = checkIcon;
+		quizHandler.examples = examples;
+		quizHandler.question = question;
+		quizHandler.title = title;
+		quizHandler.board = board;
+		quizHandler.trickBoard = trickBoard;
+		quizHandler.trickQuiz = Node("TrickQuiz", trickBoard.gameObject, 0f, 0f, -1f);
+		quizHandler.trickQuizTitle = trickTitle;
+		trickTitle.transform.SetParent(quizHandler.trickQuiz.transform, false);
+		quizHandler.trickScoreTitle = Text("TrickScoreTitle", trickBoard.gameObject, 0f, 400f, -1f, "SCORE").gameObject;
+		quizHandler.submitObj = submit;
+		quizHandler.pageEffect = pageEffect;
+		quizHandler.tutorial = Overlay("Tutorial", page, root, "OnClickTutorial");
+		quizHandler.clear = clear;
+		quizHandler.clearText = clearText;
 	}
 
 	private void BuildScorePopup()

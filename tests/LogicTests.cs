@@ -14,7 +14,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 22 and the rules under them, run in this process on the engine stand-in, with a
+/// The game's parts and the rules under them, run in this process on the engine stand-in, with a
 /// PlayerPrefs folder of each test's own.
 /// </summary>
 public class LogicTests : IDisposable
@@ -242,11 +242,11 @@ public class LogicTests : IDisposable
 		Package package = copy.packages.Single();
 		Level level = package.levels.Single();
 		Question question = level.questions.Single();
-		QuizQuestion quiz = package.quizs.Single().questions.Single();
+		QuizQuestion quizQuestion = package.quizs.Single().questions.Single();
 		Assert.Equal(("o", "s", 2, "hard", "p"), (copy.options.key, copy.saveData.key, package.num, package.mode, package.key));
 		Assert.Equal((1, "Exodus", "l", "1,2,3"), (level.num, level.display, level.key, string.Join(",", level.color)));
 		Assert.Equal(("MOSESX", "MOSES", "moses", "0,4"), (Encoding.ASCII.GetString(question.board), question.words[0].word, question.words[0].phrase, string.Join(",", question.answer.Single())));
-		Assert.Equal((1, "q", "Who?", "Aaron,Moses", "Moses"), (package.quizs[0].num, package.quizs[0].key, quiz.question, string.Join(",", quiz.examples), quiz.answer));
+		Assert.Equal((1, "q", "Who?", "Aaron,Moses", "Moses"), (package.quizs[0].num, package.quizs[0].key, quizQuestion.question, string.Join(",", quizQuestion.examples), quizQuestion.answer));
 
 		Root shipped = DataContainer<Root>.Data;
 		Assert.Equal(new[] { "easy:0", "normal:1", "hard:2" }, shipped.packages.Select(p => p.mode + ":" + p.num));
@@ -591,10 +591,11 @@ public class LogicTests : IDisposable
 				for (int w = 0; w < words.Length; w++)
 				{
 					int first = answers[w][0], last = answers[w][1];
-					int dx = Math.Sign(last % 8 - first % 8), dy = Math.Sign(last / 8 - first / 8);
-					string spelled = string.Concat(Enumerable.Range(0, words[w].Length).Select(i => (char)cells[first + (dy * 8 + dx) * i]));
+					int width = WordSearchManager.GRID_WIDTH;
+					int dx = Math.Sign(last % width - first % width), dy = Math.Sign(last / width - first / width);
+					string spelled = string.Concat(Enumerable.Range(0, words[w].Length).Select(i => (char)cells[first + (dy * width + dx) * i]));
 					Assert.Equal(words[w], spelled);
-					Assert.Equal(last, first + (dy * 8 + dx) * (words[w].Length - 1));
+					Assert.Equal(last, first + (dy * width + dx) * (words[w].Length - 1));
 					seen.Add(dx + "," + dy);
 				}
 			}

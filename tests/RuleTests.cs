@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
-using static JobTests;
+using static PlayTests;
 
 /// <summary>
-/// The rules the jobs rest on, played through the host.
+/// The rules of play, played through the host.
 /// </summary>
 public class RuleTests
 {

@@ -200,12 +200,12 @@ public static class Program
 
 	private static Question MakeQuestion(Word[] words, WordBank.DIFFICULTY difficulty)
 	{
-		Dictionary<int, string> list = new Dictionary<int, string>();
+		Dictionary<int, string> keyed = new Dictionary<int, string>();
 		for (int i = 0; i < words.Length; i++)
 		{
-			list.Add(i, words[i].word);
+			keyed.Add(i, words[i].word);
 		}
-		WordBank bank = new WordBank(list, difficulty, true);
+		WordBank bank = new WordBank(keyed, difficulty, true);
 		bank.grid = bank.Generate();
 		return new Question { board = bank.Changeascii(), words = words, answer = bank.GetAnswer() };
 	}

@@ -4,9 +4,9 @@ using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>
-/// The jobs, played through the host as a player would.
+/// The game, played through the host as a player would.
 /// </summary>
-public class JobTests
+public class PlayTests
 {
 	/// <summary>
 	/// The daily reward dates of a player who took today's reward.
