@@ -164,8 +164,8 @@ public class MessageEventCallbacks
 //////////////////////////////////////////////////////////////////////////
 public interface IUIOverlay : IHandlerBase
 {
-	void OnEnterUIOveray( object param );
-	void OnLeaveUIOveray();
+	void OnEnterUIOverlay( object param );
+	void OnLeaveUIOverlay();
 }
 
 //////////////////////////////////////////////////////////////////////////

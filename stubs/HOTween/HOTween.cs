@@ -132,7 +132,7 @@ namespace Holoville.HOTween
 	/// </summary>
 	public abstract class ABSTweenComponent
 	{
-		internal ABSTweenComponentParms p;
+		internal ABSTweenComponentParms componentParms;
 		internal float elapsed;
 		private bool started;
 		private bool completed;
@@ -142,7 +142,7 @@ namespace Holoville.HOTween
 		/// </summary>
 		internal abstract float Duration { get; }
 
-		internal float Length { get { return p.delay + Duration * p.loops; } }
+		internal float Length { get { return componentParms.delay + Duration * componentParms.loops; } }
 
 		internal virtual void Begin()
 		{
@@ -160,25 +160,25 @@ namespace Holoville.HOTween
 		{
 			if (completed)
 				return true;
-			if (time < p.delay)
+			if (time < componentParms.delay)
 				return false;
 			if (!started)
 			{
 				started = true;
 				Begin();
-				if (p.onStartWParms != null)
-					p.onStartWParms(new TweenEvent(p.onStartParms));
+				if (componentParms.onStartWParms != null)
+					componentParms.onStartWParms(new TweenEvent(componentParms.onStartParms));
 			}
-			float end = Duration * p.loops;
-			float played = Mathf.Min(time - p.delay, end);
+			float end = Duration * componentParms.loops;
+			float played = Mathf.Min(time - componentParms.delay, end);
 			Apply(played);
 			if (played < end)
 				return false;
 			completed = true;
-			if (p.onComplete != null)
-				p.onComplete();
-			if (p.onCompleteWParms != null)
-				p.onCompleteWParms(new TweenEvent(p.onCompleteParms));
+			if (componentParms.onComplete != null)
+				componentParms.onComplete();
+			if (componentParms.onCompleteWParms != null)
+				componentParms.onCompleteWParms(new TweenEvent(componentParms.onCompleteParms));
 			return true;
 		}
 	}
@@ -288,7 +288,7 @@ namespace Holoville.HOTween
 			this.duration = duration;
 			this.parms = parms;
 			this.isFrom = isFrom;
-			p = parms;
+			componentParms = parms;
 		}
 
 		internal override float Duration { get { return duration; } }
@@ -395,7 +395,7 @@ namespace Holoville.HOTween
 
 		public Sequence(SequenceParms parms)
 		{
-			p = parms;
+			componentParms = parms;
 		}
 
 		internal override float Duration { get { return duration; } }
